@@ -107,9 +107,10 @@ namespace DLCTraffic.Tests
         public void AbortingRemoverDeletesEveryTaggedCar()
         {
             Start("adder", "");
+            Vehicle Own = World.CreateVehicle("adder", new Vector3(0, 10, 0));
+            Own.CreateRandomPedOnSeat(VehicleSeat.Driver);
             Tagged(World.CreateVehicle("adder", new Vector3(10, 0, 0)));
             Tagged(World.CreateVehicle("t20", new Vector3(900, 0, 0)));
-            Vehicle Own = World.CreateVehicle("adder", new Vector3(0, 10, 0));
             new Remover().Abort();
 
             Assert.Equal(new[] { Own }, World.GetAllVehicles());
