@@ -121,7 +121,6 @@ namespace GTA
         public bool EngineRunning;
         public bool IsPersistent;
         public VehicleColor PrimaryColor, SecondaryColor, PearlescentColor, DashboardColor, TrimColor, RimColor;
-        public bool ModKitInstalled;
         public Dictionary<VehicleMod, int> Mods = new Dictionary<VehicleMod, int>();
         public Dictionary<VehicleToggleMod, bool> ToggleMods = new Dictionary<VehicleToggleMod, bool>();
         public Dictionary<VehicleNeonLight, bool> NeonLights = new Dictionary<VehicleNeonLight, bool>();
@@ -161,7 +160,6 @@ namespace GTA
 
         public void InstallModKit()
         {
-            ModKitInstalled = true;
         }
 
         public int GetModCount(VehicleMod Mod)
@@ -216,8 +214,7 @@ namespace GTA
         public void Delete()
         {
             if (CurrentVehicle != null)
-                foreach (VehicleSeat Seat in CurrentVehicle.Seats.Where(S => S.Value == this).Select(S => S.Key).ToArray())
-                    CurrentVehicle.Seats.Remove(Seat);
+                CurrentVehicle.Seats.Remove(CurrentVehicle.Seats.First(S => S.Value == this).Key);
             CurrentVehicle = null;
         }
     }
