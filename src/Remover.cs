@@ -60,10 +60,14 @@ namespace DLCTraffic
                 {
                     if (Veh.CurrentBlip.Color == (BlipColor)88)
                     {
-                        Veh.Driver.Delete();
+                        // The player may be riding in the car; only the peds that Traffic seated
+                        // are deleted.
+                        if (Veh.Driver != Game.Player.Character)
+                            Veh.Driver.Delete();
                         foreach (Ped Ps in Veh.Passengers)
                         {
-                            Ps.Delete();
+                            if (Ps != Game.Player.Character)
+                                Ps.Delete();
                         }
                         Veh.Delete();
                     }

@@ -30,7 +30,7 @@ namespace DLCTraffic.Tests
             World.Zones.Add(new Zone { Name = "DOWNT", Min = new Vector3(-10000, -10000, -10), Max = new Vector3(10000, 10000, 10) });
             World.Models.Add("adder", new Model { Name = "adder", DisplayName = "Adder", ModCount = 3 });
             World.Models.Add("t20", new Model { Name = "t20", DisplayName = "T20", ModCount = 5 });
-            Game.Player.Character.Position = new Vector3(0, 0, 0);
+            Game.Player.Character = new Ped();
             Traffic.Vehicles.Clear();
             Console.SetOut(Output);
             return new Traffic();
@@ -103,17 +103,23 @@ namespace DLCTraffic.Tests
             Assert.Equal("Adder De-spawned." + Environment.NewLine, Output.ToString());
         }
 
-        [Fact]
-        public void AbortingRemoverDeletesEveryTaggedCar()
+        [Theory]
+        [InlineData(VehicleSeat.Driver)]
+        [InlineData(VehicleSeat.Passenger)]
+        public void AbortingRemoverDeletesEveryTaggedCarButNotThePlayerInOne(VehicleSeat Seat)
         {
             Start("adder", "");
             Vehicle Own = World.CreateVehicle("adder", new Vector3(0, 10, 0));
             Own.CreateRandomPedOnSeat(VehicleSeat.Driver);
             Tagged(World.CreateVehicle("adder", new Vector3(10, 0, 0)));
             Tagged(World.CreateVehicle("t20", new Vector3(900, 0, 0)));
+            Vehicle Ridden = Tagged(World.CreateVehicle("t20", new Vector3(0, 0, 0)));
+            Ridden.Seats[Seat] = Game.Player.Character;
+            Game.Player.Character.CurrentVehicle = Ridden;
             new Remover().Abort();
 
             Assert.Equal(new[] { Own }, World.GetAllVehicles());
+            Assert.Same(Ridden, Game.Player.Character.CurrentVehicle);
         }
 
         [Fact]
