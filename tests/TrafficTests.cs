@@ -111,9 +111,8 @@ namespace DLCTraffic.Tests
             Start("adder", "");
             Vehicle Own = World.CreateVehicle("adder", new Vector3(0, 10, 0));
             Own.CreateRandomPedOnSeat(VehicleSeat.Driver);
-            Tagged(World.CreateVehicle("adder", new Vector3(10, 0, 0)));
+            Vehicle Ridden = Tagged(World.CreateVehicle("adder", new Vector3(10, 0, 0)));
             Tagged(World.CreateVehicle("t20", new Vector3(900, 0, 0)));
-            Vehicle Ridden = Tagged(World.CreateVehicle("t20", new Vector3(0, 0, 0)));
             Ridden.Seats[Seat] = Game.Player.Character;
             Game.Player.Character.CurrentVehicle = Ridden;
             new Remover().Abort();
