@@ -76,7 +76,7 @@ namespace DLCTraffic
 
                 for (int i = 0; i <= ReadResult.Length - 1; i++)
                     if (ReadResult[i].Length > 0)
-                        Vehicles.Add(ReadResult[i].Trim().ToString());
+                        Vehicles.Add(ReadResult[i].Trim());
 
                 line = StreamReader.ReadLine();
             }
@@ -166,7 +166,6 @@ namespace DLCTraffic
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex1 = ex;
                 ProjectData.ClearProjectError();
             }
         }
